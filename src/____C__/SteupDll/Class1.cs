@@ -1,0 +1,9 @@
+namespace SteupDll
+{
+    public class PlaceholderClass
+    {
+        public PlaceholderClass()
+        {
+        }
+    }
+}
