@@ -49,8 +49,12 @@ namespace SteupDll
 
             RegistryKey RegCADKey = Registry.ClassesRoot;
             //删除原有的配置.
-            if (RegCADKey.OpenSubKey("CADViewer.dwg") != null)
+            RegistryKey oldkey = RegCADKey.OpenSubKey("CADViewer.dwg");
+            if (oldkey != null)
+            {
+                oldkey.Close();
                 RegCADKey.DeleteSubKeyTree("CADViewer.dwg");
+            }
 
 
             RegistryKey subkey, icokey, shellkey, opnekey, cmndkey, playkey;
@@ -133,7 +137,8 @@ namespace SteupDll
                 //用哪个软件打开DWG
                 cmndkey.SetValue("", "\"" + strAppFileName + "\" \"%1\"", RegistryValueKind.String);
                 cmndkey.Close();
-                opnekey.Close();
+                playkey.Close();
+                shellkey.Close();
                 subkey.Close();
 
             }
