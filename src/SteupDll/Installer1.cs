@@ -57,7 +57,7 @@ namespace SteupDll
             }
 
 
-            RegistryKey subkey, icokey, shellkey, opnekey, cmndkey, playkey;
+            RegistryKey subkey, icokey, shellkey, openkey, cmndkey, playkey;
             if (RegCADKey.OpenSubKey("CADViewer.dwg", true) == null)
             {
                 subkey = RegCADKey.CreateSubKey("CADViewer.dwg");
@@ -90,8 +90,8 @@ namespace SteupDll
                     return;
                 }
 
-                opnekey = shellkey.CreateSubKey("open");
-                if (opnekey == null)
+                openkey = shellkey.CreateSubKey("open");
+                if (openkey == null)
                 {
                     shellkey.Close();
                     subkey.Close();
@@ -99,10 +99,10 @@ namespace SteupDll
                     return;
                 }
 
-                cmndkey = opnekey.CreateSubKey("command");
+                cmndkey = openkey.CreateSubKey("command");
                 if (cmndkey == null)
                 {
-                    opnekey.Close();
+                    openkey.Close();
                     shellkey.Close();
                     subkey.Close();
                     RegCADKey.Close();
@@ -112,7 +112,7 @@ namespace SteupDll
                 //用哪个软件打开DWG
                 cmndkey.SetValue("", "\"" + strAppFileName + "\" \"%1\"", RegistryValueKind.String);
                 cmndkey.Close();
-                opnekey.Close();
+                openkey.Close();
 
                 playkey = shellkey.CreateSubKey("play");
                 if (playkey == null)
