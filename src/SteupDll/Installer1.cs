@@ -143,11 +143,11 @@ namespace SteupDll
 
             }
             //关联文件格式
-            RegistryKey dwgckey = RegCADKey.OpenSubKey(".dwg", true);
-            if (dwgckey == null)
-                dwgckey = RegCADKey.CreateSubKey(".dwg");
-            dwgckey.SetValue("", "CADViewer.dwg", RegistryValueKind.String);
-            dwgckey.Close();
+            RegistryKey dwgkey = RegCADKey.OpenSubKey(".dwg", true);
+            if (dwgkey == null)
+                dwgkey = RegCADKey.CreateSubKey(".dwg");
+            dwgkey.SetValue("", "CADViewer.dwg", RegistryValueKind.String);
+            dwgkey.Close();
 
             RegistryKey dxfkey = RegCADKey.OpenSubKey(".dxf", true);
             if (dxfkey == null)
