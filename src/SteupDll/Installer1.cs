@@ -44,7 +44,6 @@ namespace SteupDll
 
         public void MakeFileAssociate()
         {
-            string strIconFileName = strLogicDir;
             string strAppFileName = Path.Combine(strLogicDir, "互盾CAD转PDF转换器.exe");
 
             RegistryKey RegCADKey = Registry.ClassesRoot;
@@ -77,7 +76,7 @@ namespace SteupDll
                     return;
                 }
 
-                string strIconPath4App = Path.Combine(strIconFileName, "logo.ico");
+                string strIconPath4App = Path.Combine(strLogicDir, "logo.ico");
                 icokey.SetValue("", strIconPath4App, RegistryValueKind.String);
 
                 icokey.Close();
